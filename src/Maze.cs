@@ -131,12 +131,6 @@ public class Maze : MonoBehaviour {
 	}
 	private void CreateMaze(){
 		while (visitedCells < totalCells) {
-			if (currentCell==xSize/2) {
-				cells [currentCell].south.GetComponent<MeshRenderer> ().enabled = false;
-			}
-			if (currentCell==totalCells-(xSize/2+1)) {
-				cells [currentCell].north.GetComponent<MeshRenderer> ().enabled = false;
-			}
 				
 				if (startedBuilding) {
 					GiveMeNeighbour ();
@@ -155,6 +149,12 @@ public class Maze : MonoBehaviour {
 				cells [currentCell].visited = true;
 				visitedCells++;
 				startedBuilding = true;
+			}
+			if (currentCell==xSize/2) {
+				cells [currentCell].south.GetComponent<MeshRenderer> ().enabled = false;
+			}
+			if (currentCell==totalCells-(xSize/2+1)) {
+				cells [currentCell].north.GetComponent<MeshRenderer> ().enabled = false;
 			}
 		}
 		Debug.Log ("Finished");
