@@ -212,7 +212,7 @@ public class Maze : MonoBehaviour {
 			WallToBreak = connectingWall [theChosenOne];
 
 		} else {
-			if (backingUp > 0) {
+			if (backingUp >= 0) {
 				currentCell = lastCells [backingUp];
 				backingUp--;
 		

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,10 @@ public class GameTests {
 		for (int i = 0; i < 300; i++) {
 			AssertMaze (Play ("1"), 3, 3);
 		}
+		// In one row the walk must back up to its first cell, or the maze is never finished.
+		Play ("xSize=4", "ySize=1");
+		Assert.True (Task.Run (() => Play ("1", "1", "1", "1", "1", "1", "1", "1", "1", "1")).Wait (10000), "a one-row maze was never finished");
+		Assert.Equal (310, Logged ().Count (line => line == "Finished"));
 	}
 
 	[Theory]
