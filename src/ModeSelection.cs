@@ -126,8 +126,8 @@ public class ModeSelection : MonoBehaviour {
 					anchuraSlider=GameObject.Find("AnchuraSlider").GetComponent<Slider>();
 					alturaSlider=GameObject.Find("AlturaSlider").GetComponent<Slider>();
 					
-					alturaSlider.value = (float)PlayerPrefs.GetInt("ySize");
-					anchuraSlider.value = (float)((PlayerPrefs.GetInt("xSize")-3)/2);
+					alturaSlider.value = PlayerPrefs.GetInt("ySize");
+					anchuraSlider.value = (PlayerPrefs.GetInt("xSize")-3)/2;
 
 					GameObject.Find("Window").GetComponent<Canvas>().enabled=false;
 					GameObject.Find("Size").GetComponent<Canvas>().enabled=false;

@@ -36,8 +36,8 @@ public class Setup2D : MonoBehaviour {
 		}
 		GameObject.Find ("GlobalCamera").GetComponent<Camera> ().orthographicSize = cameraSize;
 
-		GameObject playerClone = Instantiate (player, new Vector3 ( 0.5f, 0.0f ,(float)(-ySize/2) ), Quaternion.identity) as GameObject;
-		GameObject goalClone = Instantiate (goal, new Vector3 (0.5f, 0.0f, (float)(-ySize / 2 + ySize-1)), Quaternion.identity) as GameObject;
+		GameObject playerClone = Instantiate (player, new Vector3 ( 0.5f, 0.0f ,-ySize/2 ), Quaternion.identity) as GameObject;
+		GameObject goalClone = Instantiate (goal, new Vector3 (0.5f, 0.0f, -ySize / 2 + ySize-1), Quaternion.identity) as GameObject;
 		playerClone.name = "Player";
 		goalClone.name = "Goal";
 		SetText (PlayerPrefs.GetString ("Language"));
